@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+
+using CyroRel.Core;
+
+using ZedGraph;
+
+namespace SolvaRen.Core.Utilities
+{
+  public class PdfTools
+  {
+    public PdfTools()
+    {
+
+    }
+
+    /// <summary>
+    /// Single-pane convenience overload; wraps the pane in a one-element array.
+    /// </summary>
+    public void ConvertPaneToPdf(GraphPane objPaneToConvert, string strTargetFilename)
+    {
+      GraphPane[] objPanes = new GraphPane[1];
+      objPanes[0] = objPaneToConvert;
+
+      ConvertPaneToPdf(objPanes, strTargetFilename);
+    }
+
+    public void ConvertPaneToPdf(GraphPane[] panesToConvert, string targetFilename)
+    {
+      // Backslashes are doubled before logging, presumably because Logger treats them specially.
+      Logger.WriteLine(string.Format("Converting GraphPane object to pdf file: '{0}'", targetFilename.Replace(@"\", @"\\")));
+
+      //
+      //the new PDF-file
+      //
+      FileStream fs = null;
+      try
+      {
+        fs = new FileStream(targetFilename, FileMode.Create);
+      }
+      catch (Exception ex)
+      {
+        string strTmp = string.Format("Failed to create file '{0}'. Failed because: {1}", targetFilename, ex.Message);
+        Logger.WriteLine(strTmp.Replace(@"\", @"\\"));
+        // A file that cannot be created ends the export here with only a log entry; callers get no
+        // exception.
+        return;
+      }
+
+      //
+      //Open a document-object (ITextSharp)
+      //
+      Document document = new Document();
+      PdfWriter writer = PdfWriter.GetInstance(document, fs);
+
+      // Must precede Open(): iTextSharp fixes the first page's size when the document opens, so
+      // setting it later would leave that page portrait A4.
+      document.SetPageSize(PageSize.A4.Rotate());
+
+      document.Open();
+
+      foreach (GraphPane objPane in panesToConvert)
+      {
+        //
+        //Have the GraphPane Draw itself to a Bitmap object
+        //
+        System.Drawing.Bitmap bitmap = objPane.GetImage(700, 520, 30);
+        iTextSharp.text.Image chart = iTextSharp.text.Image.GetInstance(bitmap, BaseColor.WHITE);
+        chart.Alignment = iTextSharp.text.Image.MIDDLE_ALIGN | iTextSharp.text.Image.TEXTWRAP;
+
+        document.Add(chart);
+
+        chart = null;
+      }
+
+      //
+      //close
+      //
+      document.Close();
+      document = null;
+
+      fs.Close();
+      fs.Dispose();
+      fs = null;
+    }
+  }
+}
