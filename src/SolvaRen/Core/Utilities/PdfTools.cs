@@ -67,7 +67,9 @@ namespace SolvaRen.Core.Utilities
         //Have the GraphPane Draw itself to a Bitmap object
         //
         System.Drawing.Bitmap bitmap = objPane.GetImage(700, 520, 30);
-        iTextSharp.text.Image chart = iTextSharp.text.Image.GetInstance(bitmap, BaseColor.WHITE);
+        MemoryStream png = new MemoryStream();
+        bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+        iTextSharp.text.Image chart = iTextSharp.text.Image.GetInstance(png.ToArray());
         chart.Alignment = iTextSharp.text.Image.MIDDLE_ALIGN | iTextSharp.text.Image.TEXTWRAP;
 
         document.Add(chart);
