@@ -91,9 +91,9 @@ namespace CyroRel.Core
         /// </summary>
         public static bool IsEnabled(int nToolTipID)
         {
-            // The stored preference is read here, but the method always returns false.
+            // Enabled when the stored preference is the 1 that EnableToolTip stores.
             int nResult = NMAPI.NmUtilities.RpGetUPrefTooltip(nToolTipID);
-            return false;
+            return nResult == 1;
         }
     }
 }
