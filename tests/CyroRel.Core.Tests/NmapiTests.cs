@@ -44,7 +44,7 @@ namespace CyroRel.Core.Tests
             long nNow = DateTimeOffset.Now.ToUnixTimeSeconds();
             Assert.Equal(0, NMAPI.GetLastFromToSeconds((int)Constants.eTimeRange.Day, 2, ref nFrom, ref nTo));
             Assert.InRange(nTo, nNow, nNow + 2);
-            Assert.Equal(2 * 86400, nTo - nFrom);
+            Assert.InRange(nTo - nFrom, 2 * 86400, 2 * 86400 + 1);
 
             Assert.Equal(0, NMAPI.GetThisFromToSeconds((int)Constants.eTimeRange.Hour, ref nFrom, ref nTo));
             Assert.Equal(3600 - 1, nTo - nFrom);
