@@ -69,7 +69,7 @@ namespace CyroRel.Example
             if ((nResult = NMAPI.GetLastFromToSeconds((int)Constants.eTimeRange.Day, 1, ref nFromSecs, ref nToSecs)) != 0)
                 return nResult;
 
-            // The checks of each check type, in the order the types are first met.
+            // The checks of each check type.
             Dictionary<int, CyroRelsDrawingInfo> dictGraphs = new Dictionary<int, CyroRelsDrawingInfo>();
             List<Color> lstColors = Colors.GetColorList(dtChecks.Rows.Count);
             int nNextColor = 0;
@@ -81,17 +81,18 @@ namespace CyroRel.Example
                     return nResult;
                 DataRow drType = dtType.Rows[0];
                 int nCheckTypeID = Convert.ToInt32(drType["CheckTypeID"]);
-                if (!dictGraphs.ContainsKey(nCheckTypeID))
+                CyroRelsDrawingInfo objGraph;
+                if (!dictGraphs.TryGetValue(nCheckTypeID, out objGraph))
                 {
-                    dictGraphs[nCheckTypeID] = new CyroRelsDrawingInfo();
-                    dictGraphs[nCheckTypeID].m_Def.NCheckTypeID = nCheckTypeID;
-                    dictGraphs[nCheckTypeID].m_Def.StrTitle = drType["Name"].ToString();
-                    dictGraphs[nCheckTypeID].m_Def.StrDescription = drType["GraphYLabel"].ToString();
+                    dictGraphs[nCheckTypeID] = objGraph = new CyroRelsDrawingInfo();
+                    objGraph.m_Def.NCheckTypeID = nCheckTypeID;
+                    objGraph.m_Def.StrTitle = drType["Name"].ToString();
+                    objGraph.m_Def.StrDescription = drType["GraphYLabel"].ToString();
                 }
 
                 int nArgb = NMAPI.GetCheckLineColorArgb(nCheckID);
                 Color clrLine = nArgb != 0 ? Color.FromArgb(nArgb) : lstColors[nNextColor++ % lstColors.Count];
-                dictGraphs[nCheckTypeID].AddGraphCheckInfo(nCheckID, drCheck["Host"].ToString(), drCheck["DisplayName"].ToString(), clrLine);
+                objGraph.AddGraphCheckInfo(nCheckID, drCheck["Host"].ToString(), drCheck["DisplayName"].ToString(), clrLine);
             }
 
             List<GraphPane> lstPanes = new List<GraphPane>();
