@@ -100,6 +100,9 @@ namespace CyroRel.Core.Tests
                 Assert.Equal(new[] { 10000000, 2000000, 2000000000, 1000000000 }, limits());
                 try
                 {
+                    foreach (string strName in astrNames)
+                        key.SetValue(strName, "5", RegistryValueKind.String);
+                    Assert.Equal(new[] { 10000000, 2000000, 2000000000, 1000000000 }, limits());
                     for (int i = 0; i < astrNames.Length; i++)
                         key.SetValue(astrNames[i], 11 + i, RegistryValueKind.DWord);
                     Assert.Equal(new[] { 11, 12, 13, 14 }, limits());
