@@ -132,9 +132,7 @@ namespace CyroRel.Core
             // Retrieve NetMon Date/Time Format.
             m_strDateFormat = m_objNmUtilities.GetDateFormat();
             m_strTimeFormat = m_objNmUtilities.GetTimeFormat();
-            // m_LastError is never set inside this class, so unless a caller has set it, this
-            // check passes.
-            if (m_LastError != 0) { return m_LastError; }
+            if (m_objNmUtilities.LastError != 0) { return m_objNmUtilities.LastError; }
 
             Logger.WriteLine(string.Format("m_strDateFormat: {0}", m_strDateFormat));
             Logger.WriteLine(string.Format("m_strTimeFormat: {0}", m_strTimeFormat));
@@ -194,14 +192,14 @@ namespace CyroRel.Core
         }
 
         /// <summary>
-        /// Always returns success, because the component error is not checked.
+        /// Returns the component's error, or success.
         /// </summary>
         public static int GetTempFolder(ref string strFolder)
         {
             Logger.WriteLine(string.Format(">> NMAPI::GetTempFolder ()"));
             strFolder = m_objNmUtilities.GetNMTempDir();
             Logger.WriteLine(string.Format("<< NMAPI::GetTempFolder ()"));
-            return GraphErrors.CyroRel_SUCCESS;
+            return m_objNmUtilities.LastError;
         }
 
         public static int GetReportFolder(ref string strFolder)
@@ -210,7 +208,7 @@ namespace CyroRel.Core
             // Returns the root directory as the report folder.
             strFolder = m_objNmUtilities.GetNMRootDir();
             Logger.WriteLine(string.Format("<< NMAPI::GetReportFolder ()"));
-            return GraphErrors.CyroRel_SUCCESS;
+            return m_objNmUtilities.LastError;
         }
 
         /// <summary>
@@ -352,11 +350,10 @@ namespace CyroRel.Core
         public static int ConvertBmp2Pdf(string strInput, string strOutput)
         {
             Logger.WriteLine(string.Format(">> NMAPI::ConvertBmp2Pdf ()"));
-            // Any error reported by the component is ignored, and the method always returns
-            // success.
+            // Returns the component's error, or success.
             m_objNmUtilities.ConvertPict2Pdf(strInput, strOutput);
             Logger.WriteLine(string.Format("<< NMAPI::ConvertBmp2Pdf ()"));
-            return GraphErrors.CyroRel_SUCCESS;
+            return m_objNmUtilities.LastError;
         }
 
         /// <summary>
