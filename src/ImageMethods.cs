@@ -15,12 +15,13 @@ namespace CyroRel.Core
             // Width and height must be positive for the Bitmap constructor. The caller owns the
             // returned image and is responsible for disposing it.
             Bitmap imgCheckLine = new Bitmap(szImageSize.Width, szImageSize.Height);
-            // Neither the Graphics object nor the Pen is disposed here; both are left to the
-            // finalizer.
-            Graphics g = Graphics.FromImage(imgCheckLine);
-            // A 2-pixel line across the full width at half the height, for example at y = 5 for a
-            // height of 11.
-            g.DrawLine(new Pen(clrLineColor, 2.0f), new Point(0, (szImageSize.Height / 2)), new Point(szImageSize.Width, (szImageSize.Height / 2)));
+            using (Graphics g = Graphics.FromImage(imgCheckLine))
+            using (Pen penLine = new Pen(clrLineColor, 2.0f))
+            {
+                // A 2-pixel line across the full width at half the height, for example at y = 5 for a
+                // height of 11.
+                g.DrawLine(penLine, new Point(0, (szImageSize.Height / 2)), new Point(szImageSize.Width, (szImageSize.Height / 2)));
+            }
             return imgCheckLine;
         }
     }
