@@ -25,7 +25,7 @@ namespace CyroRel.Core.Tests
             Assert.True(objReader.GetPageSizeWithRotation(1).Width > objReader.GetPageSizeWithRotation(1).Height);
 
             string strMissing = "/no/such/folder/CyroRel.pdf";
-            new PdfTools().ConvertPaneToPdf(objPane, strMissing);
+            Assert.Throws<DirectoryNotFoundException>(() => new PdfTools().ConvertPaneToPdf(objPane, strMissing));
             Assert.False(File.Exists(strMissing));
         }
 

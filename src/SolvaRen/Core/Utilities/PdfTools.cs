@@ -44,48 +44,56 @@ namespace SolvaRen.Core.Utilities
       {
         string strTmp = string.Format("Failed to create file '{0}'. Failed because: {1}", targetFilename, ex.Message);
         Logger.WriteLine(strTmp.Replace(@"\", @"\\"));
-        // A file that cannot be created ends the export here with only a log entry; callers get no
-        // exception.
-        return;
+        // A file that cannot be created ends the export here; the caller gets the exception.
+        throw;
       }
 
-      //
-      //Open a document-object (ITextSharp)
-      //
-      Document document = new Document();
-      PdfWriter writer = PdfWriter.GetInstance(document, fs);
-
-      // Must precede Open(): iTextSharp fixes the first page's size when the document opens, so
-      // setting it later would leave that page portrait A4.
-      document.SetPageSize(PageSize.A4.Rotate());
-
-      document.Open();
-
-      foreach (GraphPane objPane in panesToConvert)
+      try
       {
         //
-        //Have the GraphPane Draw itself to a Bitmap object
+        //Open a document-object (ITextSharp)
         //
-        System.Drawing.Bitmap bitmap = objPane.GetImage(700, 520, 30);
-        MemoryStream png = new MemoryStream();
-        bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
-        iTextSharp.text.Image chart = iTextSharp.text.Image.GetInstance(png.ToArray());
-        chart.Alignment = iTextSharp.text.Image.MIDDLE_ALIGN | iTextSharp.text.Image.TEXTWRAP;
+        Document document = new Document();
+        PdfWriter writer = PdfWriter.GetInstance(document, fs);
 
-        document.Add(chart);
+        // Must precede Open(): iTextSharp fixes the first page's size when the document opens, so
+        // setting it later would leave that page portrait A4.
+        document.SetPageSize(PageSize.A4.Rotate());
 
-        chart = null;
+        document.Open();
+
+        foreach (GraphPane objPane in panesToConvert)
+        {
+          //
+          //Have the GraphPane Draw itself to a Bitmap object
+          //
+          System.Drawing.Bitmap bitmap = objPane.GetImage(700, 520, 30);
+          MemoryStream png = new MemoryStream();
+          bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+          iTextSharp.text.Image chart = iTextSharp.text.Image.GetInstance(png.ToArray());
+          chart.Alignment = iTextSharp.text.Image.MIDDLE_ALIGN | iTextSharp.text.Image.TEXTWRAP;
+
+          document.Add(chart);
+          bitmap.Dispose();
+
+          chart = null;
+        }
+
+        //
+        //close
+        //
+        document.Close();
+        document = null;
+
+        fs.Close();
+        fs.Dispose();
+        fs = null;
       }
-
-      //
-      //close
-      //
-      document.Close();
-      document = null;
-
-      fs.Close();
-      fs.Dispose();
-      fs = null;
+      finally
+      {
+        // Releases the file when the export fails part-way; a second Dispose does nothing.
+        if (fs != null) fs.Dispose();
+      }
     }
   }
 }
