@@ -123,9 +123,14 @@ namespace CyroRel.Example
                 return nResult;
             string strPdf = Path.Combine(strFolder, "CyroRel.Example.pdf");
             File.Delete(strPdf);
-            new PdfTools().ConvertPaneToPdf(lstPanes.ToArray(), strPdf);
-            if (!File.Exists(strPdf))
+            try
+            {
+                new PdfTools().ConvertPaneToPdf(lstPanes.ToArray(), strPdf);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
                 return GraphErrors.CyroRel_FAILED_SAVE_PDF;
+            }
             Console.WriteLine("PDF: {0}", strPdf);
             return GraphErrors.CyroRel_SUCCESS;
         }
