@@ -296,7 +296,7 @@ namespace CyroRel.Core
             int nGrTblMsaRecordLimit = 0;
             Logger.WriteLine(string.Format(">> NMAPI::GetGrTblMsaRecordLimit ()"));
             // The default of 10000000 applies when the key or value is missing or not a DWORD.
-            nGrTblMsaRecordLimit = (Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\BradeNor\Environmental Monitor\Stats", "GrTblMsaRecordLimit", 10000000) as int?) ?? 10000000;
+            nGrTblMsaRecordLimit = (Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\BradeNor\Environmental Monitor\Stats", "GrTblMsaRecordLimit", null) as int?) ?? 10000000;
             Logger.WriteLine(string.Format("<< NMAPI::GetGrTblMsaRecordLimit ()"));
             return nGrTblMsaRecordLimit;
         }
@@ -309,7 +309,7 @@ namespace CyroRel.Core
         {
             int nGrTblMsaRecordWarning = 0;
             Logger.WriteLine(string.Format(">> NMAPI::GetGrTblMsaRecordWarning ()"));
-            nGrTblMsaRecordWarning = (Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\BradeNor\Environmental Monitor\Stats", "GrTblMsaRecordWarning", 2000000) as int?) ?? 2000000;
+            nGrTblMsaRecordWarning = (Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\BradeNor\Environmental Monitor\Stats", "GrTblMsaRecordWarning", null) as int?) ?? 2000000;
             Logger.WriteLine(string.Format("<< NMAPI::GetGrTblMsaRecordWarning ()"));
             return nGrTblMsaRecordWarning;
         }
@@ -324,7 +324,7 @@ namespace CyroRel.Core
             Logger.WriteLine(string.Format(">> NMAPI::GetGrTblSqlRecordLimit ()"));
             // The SQL defaults, 2000000000 and 1000000000, are close to int.MaxValue (2147483647),
             // so a raised limit stored in the registry could overflow if it is read into an int.
-            nGrTblSqlRecordLimit = (Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\BradeNor\Environmental Monitor\Stats", "GrTblSqlRecordLimit", 2000000000) as int?) ?? 2000000000;
+            nGrTblSqlRecordLimit = (Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\BradeNor\Environmental Monitor\Stats", "GrTblSqlRecordLimit", null) as int?) ?? 2000000000;
             Logger.WriteLine(string.Format("<< NMAPI::GetGrTblSqlRecordLimit ()"));
             return nGrTblSqlRecordLimit;
         }
@@ -337,7 +337,7 @@ namespace CyroRel.Core
         {
             int nGrTblSqlRecordWarning = 0;
             Logger.WriteLine(string.Format(">> NMAPI::GetGrTblSqlRecordWarning ()"));
-            nGrTblSqlRecordWarning = (Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\BradeNor\Environmental Monitor\Stats", "GrTblSqlRecordWarning", 1000000000) as int?) ?? 1000000000;
+            nGrTblSqlRecordWarning = (Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\BradeNor\Environmental Monitor\Stats", "GrTblSqlRecordWarning", null) as int?) ?? 1000000000;
             Logger.WriteLine(string.Format("<< NMAPI::GetGrTblSqlRecordWarning ()"));
             return nGrTblSqlRecordWarning;
         }
