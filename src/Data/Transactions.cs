@@ -16,7 +16,7 @@ namespace CyroRel.Core.Data
         // DB related
 
         private OleDbConnection        m_objOleDbConnection;
-        private MySqlConnection        m_objMySQlConnection;
+        private MySqlConnection        m_objMySqlConnection;
         private string                  m_strConnectionString;
         private int                     m_nLastError;
         public int                 NLastError
@@ -35,7 +35,7 @@ namespace CyroRel.Core.Data
             Logger.WriteLine(">> Transactions::Transactions()");
 
             m_objOleDbConnection = null;
-            m_objMySQlConnection = null;
+            m_objMySqlConnection = null;
 
             Logger.WriteLine("<< Transactions::Transactions()");
         }
@@ -59,14 +59,14 @@ namespace CyroRel.Core.Data
                 return nResult;
             }
 
-            // Connector 0 selects OLE DB and any other value selects MySQL. Only the matching
+            // OleDB selects OLE DB and any other connector selects MySQL. Only the matching
             // connection field is set, the other stays null, so every later branch must test
             // EDataConnector the same way.
-            if ((int) NMAPI.EDataConnector == 0)
+            if (NMAPI.EDataConnector == NMAPI.EDataConnectors.OleDB)
             {
                 m_objOleDbConnection = new OleDbConnection(m_strConnectionString);
             } else {
-                m_objMySQlConnection = new MySqlConnection(m_strConnectionString);
+                m_objMySqlConnection = new MySqlConnection(m_strConnectionString);
             }
 
             nResult = 0;
@@ -154,10 +154,10 @@ namespace CyroRel.Core.Data
             // an exception.
             try
             {
-                if ((int)NMAPI.EDataConnector == 0) {
+                if (NMAPI.EDataConnector == NMAPI.EDataConnectors.OleDB) {
                     m_objOleDbConnection.Open();
                 } else {
-                    m_objMySQlConnection.Open();
+                    m_objMySqlConnection.Open();
                 }
 
                 nResult         = 0;
@@ -169,7 +169,7 @@ namespace CyroRel.Core.Data
                 AxDebugWriter.WriteLine(string.Format("Failed to open database Reason: {0}", e.Message));
                 
                 strRetException = e.Message;
-                nResult         = 20005;
+                nResult         = GraphErrors.TRANS_OPENDBFAILED;
             }
 
             Logger.WriteLine(string.Format("<< Transactions::OpenDBConn, result: {0} exception: {1}", nResult, strRetException));
@@ -212,12 +212,12 @@ namespace CyroRel.Core.Data
 
             // Close is called on whichever connection the connector selects, so this throws if
             // Initialize did not succeed and that field is still null.
-            if ((int)NMAPI.EDataConnector == 0) {
+            if (NMAPI.EDataConnector == NMAPI.EDataConnectors.OleDB) {
                 m_objOleDbConnection.Close();
             }
             else
             {
-                m_objMySQlConnection.Close();
+                m_objMySqlConnection.Close();
             }
             
             Logger.WriteLine("<< Transactions::CloseDBConn()");
@@ -328,12 +328,12 @@ namespace CyroRel.Core.Data
                 // Both adapters are created on every call but only the one for the active
                 // connector is used. Fill expects the connection to have been opened with
                 // OpenDBConn.
-                if ((int)NMAPI.EDataConnector == 0) {
+                if (NMAPI.EDataConnector == NMAPI.EDataConnectors.OleDB) {
                         cmd                     = new OleDbCommand(strQuery, m_objOleDbConnection);
                         dataAdapter.SelectCommand = cmd;
                         dataAdapter.Fill(dtResult);
                 } else {
-                        cmdMySql = new MySqlCommand(strQuery, m_objMySQlConnection);
+                        cmdMySql = new MySqlCommand(strQuery, m_objMySqlConnection);
                         dataAdapterMySql.SelectCommand = cmdMySql;
                         dataAdapterMySql.Fill(dtResult);
                 }
@@ -344,7 +344,7 @@ namespace CyroRel.Core.Data
             {
                 // Any exception from the query or Fill, including one from an unopened connection,
                 // is reported as 20007.
-                nResult                         = 20007;
+                nResult                         = GraphErrors.TRANS_EXECQUERYFAILED;
                 Logger.WriteLine(string.Format("Query [{0}] FAILED", strQuery));
                 Logger.WriteLine(string.Format("Query [{0}] FAILED", e.Message));
                 AxDebugWriter.WriteLine(string.Format("Failed: Query [{0}]\r\nReason: {1}", strQuery, e.Message));
