@@ -52,7 +52,7 @@ namespace CyroRel.Core
             if (m_strLogFile == string.Empty)
             {
                 m_bIsEnabled = false;
-                return (int)GraphErrors.CyroRel_SUCCESS;
+                return GraphErrors.CyroRel_SUCCESS;
             }
 
             #endregion
@@ -67,7 +67,7 @@ namespace CyroRel.Core
 
             if (File.Exists(m_strLogFile))
             {
-                return (int)GraphErrors.CyroRel_SUCCESS;
+                return GraphErrors.CyroRel_SUCCESS;
             }
 
             try
@@ -75,11 +75,11 @@ namespace CyroRel.Core
                 // Creates the file empty and closes the handle right away, so later appends do not
                 // find it locked.
                 File.Create(m_strLogFile).Close();
-                return (int)GraphErrors.CyroRel_SUCCESS;
+                return GraphErrors.CyroRel_SUCCESS;
             }
             catch
             {
-                return (int)GraphErrors.LOGGER_CREATEFILEFAILED;
+                return GraphErrors.LOGGER_CREATEFILEFAILED;
             }
 
             #endregion
