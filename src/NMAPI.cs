@@ -32,7 +32,7 @@ namespace CyroRel.Core
         static private EDataConnectors m_eDataConnector;
         static private int nErrorCode { get; set; }
         static private AXEMCFGLib.EMConfigClass m_objNmConfig;
-        static private AXEMCFGLib.IEMStatsSettings m_obNmStatsSettings;
+        static private AXEMCFGLib.IEMStatsSettings m_objNmStatsSettings;
 
         /// <summary>
         /// Retrieves the NetMon Utilities.
@@ -104,11 +104,11 @@ namespace CyroRel.Core
         {
             // Replaces the root placeholder and always adds a trailing backslash, for example
             // "<NETMONROOT>\Graphs" becomes "C:\Root\Graphs\" for a root of C:\Root.
-            get { return m_obNmStatsSettings.GraphsLocalPath.Replace("<NETMONROOT>", m_strNMRoot) + "\\"; }
+            get { return m_objNmStatsSettings.GraphsLocalPath.Replace("<NETMONROOT>", m_strNMRoot) + "\\"; }
         }
 
         public static AXEMCFGLib.EMConfigClass ObjNmConfig { get { return m_objNmConfig; } }
-        public static AXEMCFGLib.IEMStatsSettings ObjNmStatsSettings { get { return m_obNmStatsSettings; } set { m_obNmStatsSettings = value; } }
+        public static AXEMCFGLib.IEMStatsSettings ObjNmStatsSettings { get { return m_objNmStatsSettings; } set { m_objNmStatsSettings = value; } }
         public static string StrGraphExtention { get { return ".xml"; } }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace CyroRel.Core
                 return m_objNmConfig.LastError;
             }
 
-            m_obNmStatsSettings = (AXEMCFGLib.IEMStatsSettings)m_objNmConfig.LoadStatsSettings();
+            m_objNmStatsSettings = (AXEMCFGLib.IEMStatsSettings)m_objNmConfig.LoadStatsSettings();
             Logger.WriteLine(string.Format("m_objNmConfig.LoadStatsSettings, result: {0}", m_objNmConfig.LastError));
             if (m_objNmConfig.LastError != 0)
             {
@@ -371,7 +371,7 @@ namespace CyroRel.Core
 
             Logger.WriteLine(string.Format(">> NMAPI::GetConnString ()"));
 
-            strConnString = m_obNmStatsSettings.ConnectionString.Replace(@"<NETMONROOT>", m_strNMRoot);
+            strConnString = m_objNmStatsSettings.ConnectionString.Replace(@"<NETMONROOT>", m_strNMRoot);
             // The log copy is taken before the password is substituted, so the traces show the
             // placeholder and not the token.
             strLogConnString = strConnString;
@@ -383,7 +383,7 @@ namespace CyroRel.Core
             }
             else
             {
-                strEncryptedToken = m_objNmUtilities.RpGetToken(m_obNmStatsSettings.ConnectionEPassword);
+                strEncryptedToken = m_objNmUtilities.RpGetToken(m_objNmStatsSettings.ConnectionEPassword);
                 nResult = m_objNmUtilities.LastError;
 
                 if (nResult == GraphErrors.CyroRel_SUCCESS)
