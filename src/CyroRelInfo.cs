@@ -10,9 +10,9 @@ namespace CyroRel.Core
         private string m_strTitle;
         private string m_strCheckType;
         private string m_strDescription;
-        private int nCheckTypeID;
+        private int m_nCheckTypeID;
         private int m_nCheckPeriodUnit;
-        private int nCheckPeriodAmount;
+        private int m_nCheckPeriodAmount;
 
         public string StrTitle
         {
@@ -34,8 +34,8 @@ namespace CyroRel.Core
 
         public int NCheckTypeID
         {
-            get { return nCheckTypeID; }
-            set { nCheckTypeID = value; }
+            get { return m_nCheckTypeID; }
+            set { m_nCheckTypeID = value; }
         }
 
         public int NCheckPeriodUnit
@@ -46,8 +46,8 @@ namespace CyroRel.Core
 
         public int NCheckPeriodAmount
         {
-            get { return nCheckPeriodAmount; }
-            set { nCheckPeriodAmount = value; }
+            get { return m_nCheckPeriodAmount; }
+            set { m_nCheckPeriodAmount = value; }
         }
     }
 
