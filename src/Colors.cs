@@ -47,8 +47,8 @@ namespace CyroRel.Core
             double val_add = 50;
             double val_from = 1;
             double val_to = 0.25;
-            // The value step equals the saturation step, and line 97 scales both by the pass count
-            // sat, so saturation and brightness fall together.
+            // The value step equals the saturation step, and the HsvToRgb call below scales both by
+            // the pass count sat, so saturation and brightness fall together.
             double val_step = ((1.0 - val_to) / (val_add / ang_add));
 
             double sat = 0, val = 0;

@@ -7,7 +7,7 @@ namespace CyroRel.Core
 
 
         //
-        // Prodcut constants
+        // Product constants
         //
         public const string             strMessageBoxCaptation              = "BradeNor Environmental Monitor Graphs";
         public const string             strDefaultGraphHeader               = "";

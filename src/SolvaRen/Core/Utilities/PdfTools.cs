@@ -29,7 +29,7 @@ namespace SolvaRen.Core.Utilities
 
     public void ConvertPaneToPdf(GraphPane[] panesToConvert, string targetFilename)
     {
-      // Backslashes are doubled before logging, presumably because Logger treats them specially.
+      // Backslashes are doubled in the logged file name.
       Logger.WriteLine(string.Format("Converting GraphPane object to pdf file: '{0}'", targetFilename.Replace(@"\", @"\\")));
 
       //
